@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Documents;
 using System.Windows.Media;
 using Telerik.Documents.Fixed.Model;
 using Telerik.Documents.Fixed.Model.Editing;
@@ -79,10 +78,7 @@ namespace Telerik.WinControls.Export
         public virtual IPdfEditor GetCurrentPageEditor() 
         {
             ExtendedPage currentPage = matrix.GetCurrentPage();
-            // The renderer's editor is taken from column 0 of the current matrix row, but the
-            // method returns the current page's own editor, so the two can differ when the current
-            // column is not 0.
-            this.editor = matrix[currentPage.Row, 0].editor;
+            this.editor = currentPage.editor;
 
             return currentPage.editor;
         }

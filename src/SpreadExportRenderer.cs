@@ -152,9 +152,8 @@ namespace Telerik.WinControls.Export
                 return;
             }
 
-            // The lookup runs after the new sheet is added, so it also sees the new sheet's
-            // default name.
-            Worksheet sheet = this.workbook.Worksheets.FirstOrDefault(sh => sh.Name == sheetName);
+            // The lookup skips the new sheet, whose default name may be the name asked for.
+            Worksheet sheet = this.workbook.Worksheets.FirstOrDefault(sh => sh != worksheet && sh.Name == sheetName);
             if (sheet == null)
             {
                 worksheet.Name = sheetName;
@@ -445,12 +444,11 @@ namespace Telerik.WinControls.Export
         }
 
         /// <summary>
-        /// Acts on the workbook's active worksheet, which is not necessarily the one returned by
-        /// GetWorksheet.
+        /// Acts on the current worksheet, the one returned by GetWorksheet.
         /// </summary>
         public virtual void CreateFreezePanes(int rowsCount, int columnsCount)
         {
-            this.workbook.ActiveWorksheet.ViewState.FreezePanes(rowsCount, columnsCount);
+            this.worksheet.ViewState.FreezePanes(rowsCount, columnsCount);
         }
 
         /// <summary>
