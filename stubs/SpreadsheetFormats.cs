@@ -81,9 +81,9 @@ namespace Telerik.Documents.Spreadsheet.FormatProviders
     /// <summary>
     /// Writes and reads workbooks through NPOI's common interfaces, for .xlsx and .xls alike.
     /// </summary>
-    internal static class NpoiWorkbookConverter
+    public abstract class NpoiWorkbookFormatProviderBase : WorkbookFormatProviderBase
     {
-        internal static Workbook Import(Stream input)
+        public override Workbook Import(Stream input, TimeSpan? timeout)
         {
             IWorkbook book = WorkbookFactory.Create(input);
             Workbook workbook = new Workbook();
@@ -121,8 +121,9 @@ namespace Telerik.Documents.Spreadsheet.FormatProviders
             return workbook;
         }
 
-        internal static void Export(Workbook workbook, IWorkbook book, Stream output)
+        public override void Export(Workbook workbook, Stream output, TimeSpan? timeout)
         {
+            IWorkbook book = this.CreateNpoiWorkbook();
             Dictionary<string, ICellStyle> styles = new Dictionary<string, ICellStyle>();
             ICreationHelper helper = book.GetCreationHelper();
             foreach (Worksheet worksheet in workbook.Worksheets)
@@ -185,6 +186,8 @@ namespace Telerik.Documents.Spreadsheet.FormatProviders
             }
             book.Write(output, true);
         }
+
+        internal abstract IWorkbook CreateNpoiWorkbook();
 
         private static ICell GetCell(ISheet sheet, CellIndex index)
         {
@@ -364,42 +367,32 @@ namespace Telerik.Documents.Spreadsheet.FormatProviders
 
 namespace Telerik.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx
 {
-    public class XlsxFormatProvider : WorkbookFormatProviderBase
+    public class XlsxFormatProvider : NpoiWorkbookFormatProviderBase
     {
         public override IEnumerable<string> SupportedExtensions
         {
             get { return new[] { ".xlsx" }; }
         }
 
-        public override Workbook Import(Stream input, TimeSpan? timeout)
+        internal override IWorkbook CreateNpoiWorkbook()
         {
-            return NpoiWorkbookConverter.Import(input);
-        }
-
-        public override void Export(Workbook workbook, Stream output, TimeSpan? timeout)
-        {
-            NpoiWorkbookConverter.Export(workbook, new XSSFWorkbook(), output);
+            return new XSSFWorkbook();
         }
     }
 }
 
 namespace Telerik.Documents.Spreadsheet.FormatProviders.Xls
 {
-    public class XlsFormatProvider : WorkbookFormatProviderBase
+    public class XlsFormatProvider : NpoiWorkbookFormatProviderBase
     {
         public override IEnumerable<string> SupportedExtensions
         {
             get { return new[] { ".xls" }; }
         }
 
-        public override Workbook Import(Stream input, TimeSpan? timeout)
+        internal override IWorkbook CreateNpoiWorkbook()
         {
-            return NpoiWorkbookConverter.Import(input);
-        }
-
-        public override void Export(Workbook workbook, Stream output, TimeSpan? timeout)
-        {
-            NpoiWorkbookConverter.Export(workbook, new HSSFWorkbook(), output);
+            return new HSSFWorkbook();
         }
     }
 }

@@ -208,7 +208,8 @@ namespace TelerikExport.Tests
                 new CellInfo(new DateTime(2024, 5, 6), DisplayFormatType.ShortDate, null),
                 new CellInfo(Png(), DisplayFormatType.None, null),
                 new CellInfo("12", DisplayFormatType.Scientific + 10, "0"),
-                new CellInfo("n/a", DisplayFormatType.Currency, null)
+                new CellInfo("n/a", DisplayFormatType.Currency, null),
+                new CellInfo(new byte[] { 1, 2, 3 }, DisplayFormatType.Text, null)
             };
             renderer.CreateGridViewExportDataRowInfo(2, cells, false).AddToWorksheet(renderer.GetWorksheet(), 0);
             renderer.CreateGridViewExportDataRowInfo(0, cells.Take(1).ToList(), true, 1).AddToWorksheet(renderer.GetWorksheet(), 1);
@@ -223,6 +224,7 @@ namespace TelerikExport.Tests
             Assert.Null(row.GetCell(5));
             Assert.Equal(12, row.GetCell(6).NumericCellValue);
             Assert.Null(row.GetCell(7));
+            Assert.Equal("System.Byte[]", row.GetCell(8).StringCellValue);
             var picture = (XSSFPicture)((XSSFDrawing)sheet.CreateDrawingPatriarch()).GetShapes().Single();
             Assert.Equal(5, picture.ClientAnchor.Col1);
             Assert.True(sheet.GetRow(1).ZeroHeight);
