@@ -323,12 +323,6 @@ namespace Telerik.WinControls
 
     public class RadProperty
     {
-        public RadProperty(string name)
-        {
-            this.Name = name;
-        }
-
-        public string Name { get; private set; }
     }
 
     /// <summary>
@@ -343,7 +337,7 @@ namespace Telerik.WinControls
         {
             foreach (string name in new[] { "BackColor", "ForeColor" })
             {
-                this.properties[name] = new RadProperty(name);
+                this.properties[name] = new RadProperty();
             }
         }
 

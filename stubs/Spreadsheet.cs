@@ -195,11 +195,9 @@ namespace Telerik.Documents.Spreadsheet.Model
     {
         public string Address { get; private set; }
 
-        public string ScreenTip { get; private set; }
-
         public static HyperlinkInfo CreateHyperlink(string address, string screenTip)
         {
-            return new HyperlinkInfo { Address = address, ScreenTip = screenTip };
+            return new HyperlinkInfo { Address = address };
         }
 
         public static HyperlinkInfo CreateMailtoHyperlink(string emailAddress)
@@ -355,12 +353,9 @@ namespace Telerik.Documents.Spreadsheet.Model
         public ColumnWidth(double value, bool isCustom)
         {
             this.Value = value;
-            this.IsCustom = isCustom;
         }
 
         public double Value { get; private set; }
-
-        public bool IsCustom { get; private set; }
     }
 
     public static class SpreadsheetDefaultValues
@@ -682,13 +677,10 @@ namespace Telerik.Documents.Spreadsheet.Model
         public PatternFill(PatternType patternType, ThemableColor patternColor, ThemableColor backgroundColor)
         {
             this.PatternType = patternType;
-            this.PatternColor = patternColor;
             this.BackgroundColor = backgroundColor;
         }
 
         public PatternType PatternType { get; private set; }
-
-        public ThemableColor PatternColor { get; private set; }
 
         public ThemableColor BackgroundColor { get; private set; }
     }
@@ -862,13 +854,10 @@ namespace Telerik.Documents.Spreadsheet.PropertySystem
     /// </summary>
     public class CellStyle
     {
-        internal CellStyle(string name, Dictionary<string, object> properties)
+        internal CellStyle(Dictionary<string, object> properties)
         {
-            this.Name = name;
             this.Properties = properties;
         }
-
-        public string Name { get; private set; }
 
         public ThemableColor ForeColor
         {
@@ -911,8 +900,8 @@ namespace Telerik.Documents.Spreadsheet.PropertySystem
             var hyperlink = new Dictionary<string, object>(normal);
             hyperlink["ForeColor"] = new ThemableColor("Hyperlink");
             hyperlink["Underline"] = UnderlineType.Single;
-            this.styles["Normal"] = new CellStyle("Normal", normal);
-            this.styles["Hyperlink"] = new CellStyle("Hyperlink", hyperlink);
+            this.styles["Normal"] = new CellStyle(normal);
+            this.styles["Hyperlink"] = new CellStyle(hyperlink);
         }
 
         public CellStyle this[string name]
