@@ -259,21 +259,18 @@ namespace Telerik.Documents.Spreadsheet.FormatProviders
             style.BorderBottom = borderStyles[1];
             style.BorderLeft = borderStyles[2];
             style.BorderRight = borderStyles[3];
-            if (sides[0] != null)
+            Action<short>[] setIndexed = { i => style.TopBorderColor = i, i => style.BottomBorderColor = i, i => style.LeftBorderColor = i, i => style.RightBorderColor = i };
+            Action<XSSFColor>[] setRgb =
             {
-                SetColor(book, sides[0].Color.GetActualValue(theme), i => style.TopBorderColor = i, c => ((XSSFCellStyle)style).SetTopBorderColor(c));
-            }
-            if (sides[1] != null)
+                c => ((XSSFCellStyle)style).SetTopBorderColor(c), c => ((XSSFCellStyle)style).SetBottomBorderColor(c),
+                c => ((XSSFCellStyle)style).SetLeftBorderColor(c), c => ((XSSFCellStyle)style).SetRightBorderColor(c)
+            };
+            for (int side = 0; side < sides.Length; side++)
             {
-                SetColor(book, sides[1].Color.GetActualValue(theme), i => style.BottomBorderColor = i, c => ((XSSFCellStyle)style).SetBottomBorderColor(c));
-            }
-            if (sides[2] != null)
-            {
-                SetColor(book, sides[2].Color.GetActualValue(theme), i => style.LeftBorderColor = i, c => ((XSSFCellStyle)style).SetLeftBorderColor(c));
-            }
-            if (sides[3] != null)
-            {
-                SetColor(book, sides[3].Color.GetActualValue(theme), i => style.RightBorderColor = i, c => ((XSSFCellStyle)style).SetRightBorderColor(c));
+                if (sides[side] != null)
+                {
+                    SetColor(book, sides[side].Color.GetActualValue(theme), setIndexed[side], setRgb[side]);
+                }
             }
             return style;
         }
