@@ -18,7 +18,7 @@ namespace Telerik.WinControls.Export
     public class PdfEditor : FixedContentEditor, IPdfEditor
     {
         /// <summary>
-        /// Gradients kept for reuse on this editor. An equal gradient is re-aimed instead of adding
+        /// Gradients kept for reuse on this editor. An equal gradient is reused instead of adding
         /// a new one.
         /// </summary>
         private HashSet<LinearGradient> gradients = new HashSet<LinearGradient>();
@@ -131,12 +131,11 @@ namespace Telerik.WinControls.Export
             foreach (var gradient in gradients)
             {
                 bool isSame = false;
-                // Gradients count as the same when they share start Y, vertical span and every
-                // stop colour and offset. X coordinates are not compared.
-                if (gradient.StartPoint.Y == newGradient.StartPoint.Y)
+                // Gradients count as the same when they share start and end points and every
+                // stop colour and offset.
+                if (gradient.StartPoint == newGradient.StartPoint)
                 {
-                    if (gradient.EndPoint.Y - gradient.StartPoint.Y == 
-                        newGradient.EndPoint.Y - newGradient.StartPoint.Y
+                    if (gradient.EndPoint == newGradient.EndPoint
                         && gradient.GradientStops.Count == newGradient.GradientStops.Count)
                     {
                         isSame = true;
@@ -153,10 +152,6 @@ namespace Telerik.WinControls.Export
 
                 if (isSame)
                 {
-                    // The stored gradient is moved to the new points, so anything still pointing
-                    // at that object sees the new position too.
-                    gradient.StartPoint = this.ConvertWinFromsPointToWpfPoint(startPoint);
-                    gradient.EndPoint = this.ConvertWinFromsPointToWpfPoint(endPoint);
                     this.GraphicProperties.FillColor = gradient;
                     return;
                 }

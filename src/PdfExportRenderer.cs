@@ -299,6 +299,10 @@ namespace Telerik.WinControls.Export
                     bytes = (byte[])converter.ConvertTo(cellInfoImage, typeof(byte[]));
                     CreateFloatingImage(worksheet, rowIndex, IndentCells + i, imageOffset, imageOffset, bytes, "png",
                         cellInfoImage.Width, cellInfoImage.Height, 0);
+                    if (cellInfoImage != cellInfo.Value)
+                    {
+                        cellInfoImage.Dispose();
+                    }
                 }
                 else
                 {

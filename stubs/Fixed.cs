@@ -114,9 +114,9 @@ namespace Telerik.Documents.Fixed.Model.ColorSpaces
             this.GradientStops = new List<GradientStop>();
         }
 
-        public Point StartPoint { get; set; }
+        public Point StartPoint { get; private set; }
 
-        public Point EndPoint { get; set; }
+        public Point EndPoint { get; private set; }
 
         public List<GradientStop> GradientStops { get; private set; }
     }

@@ -161,11 +161,14 @@ namespace TelerikExport.Tests
             Assert.Equal(offsets[2], offsets[3]);
             editor.SetLinearGradient(2, new PointF(0, 2), new PointF(0, 10), Color.Red, Color.Green, Color.Blue, Color.White);
             LinearGradient reused = (LinearGradient)pdfEditor.GraphicProperties.FillColor;
-            editor.SetLinearGradient(2, new PointF(30, 2), new PointF(30, 10), Color.Red, Color.Green, Color.Empty, Color.Empty);
+            editor.SetLinearGradient(2, new PointF(0, 2), new PointF(0, 10), Color.Red, Color.Green, Color.Empty, Color.Empty);
             Assert.Same(reused, pdfEditor.GraphicProperties.FillColor);
-            Assert.Equal(30, reused.StartPoint.X);
+            editor.SetLinearGradient(2, new PointF(30, 2), new PointF(30, 10), Color.Red, Color.Green, Color.Empty, Color.Empty);
+            LinearGradient moved = (LinearGradient)pdfEditor.GraphicProperties.FillColor;
+            Assert.NotSame(reused, moved);
+            Assert.Equal(new[] { 0.0, 30 }, new[] { reused.StartPoint.X, moved.StartPoint.X });
             editor.SetLinearGradient(2, new PointF(30, 2), new PointF(30, 10), Color.Red, Color.Yellow, Color.Empty, Color.Empty);
-            Assert.NotSame(reused, pdfEditor.GraphicProperties.FillColor);
+            Assert.NotSame(moved, pdfEditor.GraphicProperties.FillColor);
         }
 
         [Fact]
