@@ -158,8 +158,8 @@ namespace Telerik.WinControls.Export
         {
             // The WPF size is converted to a System.Drawing SizeF by casting each dimension to
             // float.
-            System.Windows.Size winFormsSize = this.block.Measure();
-            return new SizeF((float)winFormsSize.Width, (float)winFormsSize.Height);
+            System.Windows.Size wpfSize = this.block.Measure();
+            return new SizeF((float)wpfSize.Width, (float)wpfSize.Height);
         }
 
         public virtual SizeF MeasureBlock(SizeF size) 
@@ -504,31 +504,31 @@ namespace Telerik.WinControls.Export
 
         internal void SetValueForCellSelection(Telerik.Documents.Spreadsheet.Model.CellSelection cellSelection, IGridViewSpreadExportCellInfo cellInfo)
         {
-            // Maps the numeric DisplayFormatType values to a data type: 0 and 1 are text, 2–5 and
-            // 12 are numbers, and 6–11 and 13–15 are dates. Any other value is text, and it is
-            // treated as formatted when an export format string is present.
+            // Maps each DisplayFormatType to a data type: None and Text are text, the number formats
+            // are numbers, and the date and time formats are dates. Any other value is text, and it
+            // is treated as formatted when an export format string is present.
             switch(cellInfo.ExportFormatType)
             {
-                case  (DisplayFormatType)0:
-                case  (DisplayFormatType)1:
+                case DisplayFormatType.None:
+                case DisplayFormatType.Text:
                     this.SetCellSelectionValue(cellSelection, DataType.Text, cellInfo.Value);
                     return;
-                case  (DisplayFormatType)2:
-                case  (DisplayFormatType)3:
-                case  (DisplayFormatType)4:
-                case  (DisplayFormatType)5:
-                case  (DisplayFormatType)12:
+                case DisplayFormatType.Currency:
+                case DisplayFormatType.Fixed:
+                case DisplayFormatType.Standard:
+                case DisplayFormatType.Percent:
+                case DisplayFormatType.Scientific:
                     this.SetCellSelectionValue(cellSelection, DataType.Number, cellInfo.Value);
                     return;
-                case  (DisplayFormatType)6:
-                case  (DisplayFormatType)7:
-                case  (DisplayFormatType)8:
-                case  (DisplayFormatType)9:
-                case  (DisplayFormatType)10:
-                case  (DisplayFormatType)11:
-                case  (DisplayFormatType)13:
-                case  (DisplayFormatType)14:
-                case  (DisplayFormatType)15:
+                case DisplayFormatType.GeneralDate:
+                case DisplayFormatType.LongDate:
+                case DisplayFormatType.ShortDate:
+                case DisplayFormatType.LongTime:
+                case DisplayFormatType.ShortTime:
+                case DisplayFormatType.FullDateTime:
+                case DisplayFormatType.MediumDate:
+                case DisplayFormatType.MediumTime:
+                case DisplayFormatType.SortableDateTime:
                     this.SetCellSelectionValue(cellSelection, DataType.DateTime, cellInfo.Value);
                     return;
                 default:
