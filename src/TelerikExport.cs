@@ -104,23 +104,23 @@ namespace Telerik.WinControls.Export
         {
             // Any value other than Left, Center or Right, including Justify, falls back to
             // Automatic.
-            HorizontalAlignmentType HorizontalAlignment = HorizontalAlignmentType.Automatic;
+            HorizontalAlignmentType horizontalAlignment = HorizontalAlignmentType.Automatic;
             switch (horizontalAlign)
             {
                 case HorizontalAlign.Center:
-                    HorizontalAlignment = HorizontalAlignmentType.Center;
+                    horizontalAlignment = HorizontalAlignmentType.Center;
                     break;
                 case HorizontalAlign.Left:
-                    HorizontalAlignment = HorizontalAlignmentType.Left;
+                    horizontalAlignment = HorizontalAlignmentType.Left;
                     break;
                 case HorizontalAlign.Right:
-                    HorizontalAlignment = HorizontalAlignmentType.Right;
+                    horizontalAlignment = HorizontalAlignmentType.Right;
                     break;
                 default:
-                    HorizontalAlignment = HorizontalAlignmentType.Automatic;
+                    horizontalAlignment = HorizontalAlignmentType.Automatic;
                     break;
             }
-            return HorizontalAlignment;
+            return horizontalAlignment;
         }
 
         public static HorizontalAlignmentType ConvertContentAligmentH(ContentAlignment alignment)
@@ -618,13 +618,13 @@ namespace Telerik.WinControls.Export
 
             // The initial Center doubles as the fallback for values outside the nine single
             // alignments. This makes the Middle branch below redundant, but harmless.
-            var spreadVAlignment1 = SpreadVerticalAlignment.Center;
+            var spreadVAlignment = SpreadVerticalAlignment.Center;
 
             if (alignment == ContentAlignment.BottomCenter || alignment == ContentAlignment.BottomLeft || alignment == ContentAlignment.BottomRight)
 
             {
 
-                spreadVAlignment1 = SpreadVerticalAlignment.Bottom;
+                spreadVAlignment = SpreadVerticalAlignment.Bottom;
 
             }
 
@@ -632,7 +632,7 @@ namespace Telerik.WinControls.Export
 
             {
 
-                spreadVAlignment1 = SpreadVerticalAlignment.Center;
+                spreadVAlignment = SpreadVerticalAlignment.Center;
 
             }
 
@@ -640,13 +640,13 @@ namespace Telerik.WinControls.Export
 
             {
 
-                spreadVAlignment1 = SpreadVerticalAlignment.Top;
+                spreadVAlignment = SpreadVerticalAlignment.Top;
 
             }
 
 
 
-            return spreadVAlignment1;
+            return spreadVAlignment;
 
         }
 
