@@ -123,7 +123,7 @@ namespace Telerik.WinControls.Export
             // raises ArgumentException.
             foreach (string extension in this.formatProvider.SupportedExtensions)
             {
-                return extension.ToString();
+                return extension;
             }
             throw new ArgumentException("Format Provider does not support any file extensions.");
         }
@@ -176,7 +176,7 @@ namespace Telerik.WinControls.Export
                         maxIndex = Math.Max(maxIndex, index + 1);
                     }
                 }
-                worksheet.Name = startWith + (maxIndex);
+                worksheet.Name = startWith + maxIndex;
             }
         }
 
@@ -219,10 +219,10 @@ namespace Telerik.WinControls.Export
         /// </summary>
         public virtual void SetWorksheetRowHeight(int rowIndex, int rowHeight, bool isCustom)
         {
-            double maxRowHeightPoint = UnitHelper.PointToDip(SpreadConstants.MaxRowHeight);
-            if (rowHeight > maxRowHeightPoint)
+            double maxRowHeightDip = UnitHelper.PointToDip(SpreadConstants.MaxRowHeight);
+            if (rowHeight > maxRowHeightDip)
             {
-                rowHeight = (int)maxRowHeightPoint;
+                rowHeight = (int)maxRowHeightDip;
             }
             this.worksheet.Rows[rowIndex].SetHeight(new RowHeight(rowHeight, isCustom));
         }
@@ -312,7 +312,7 @@ namespace Telerik.WinControls.Export
                     DateTime convertedDateValue = DateTime.MinValue;
                     if (isDateTime)
                     {
-                        convertedDateValue = ((DateTime)value);
+                        convertedDateValue = (DateTime)value;
                     }
                     // Strings are parsed as dates with the invariant culture. If parsing fails,
                     // the cell is left unchanged.
