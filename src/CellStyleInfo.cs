@@ -156,7 +156,7 @@ namespace Telerik.WinControls.Export
             }
             set
             {
-                this.currentExcelCell.SetUnderline(value == true ? UnderlineType.Single : UnderlineType.None);
+                this.currentExcelCell.SetUnderline(value ? UnderlineType.Single : UnderlineType.None);
             }
         }
 

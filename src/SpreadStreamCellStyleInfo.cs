@@ -76,8 +76,8 @@ namespace Telerik.WinControls.Export
 			// from the Normal style is used as it is.
 			get
 			{
-				SpreadPatternFill bgcolor = (SpreadPatternFill)this.cellFormat.Fill;
-				return ExportUtils.SpreadThemableColorToColor(bgcolor.BackgroundColor);
+				SpreadPatternFill fill = (SpreadPatternFill)this.cellFormat.Fill;
+				return ExportUtils.SpreadThemableColorToColor(fill.BackgroundColor);
 			}
 			set
 			{
