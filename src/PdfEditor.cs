@@ -71,7 +71,7 @@ namespace Telerik.WinControls.Export
         /// </summary>
         void IPdfEditor.DrawLine(System.Drawing.PointF startPoint, System.Drawing.PointF endPoint)
         {
-            this.DrawLine(this.ConvertWinFromsPointToWpfPoint(startPoint), this.ConvertWinFromsPointToWpfPoint(endPoint));
+            this.DrawLine(this.ConvertWinFormsPointToWpfPoint(startPoint), this.ConvertWinFormsPointToWpfPoint(endPoint));
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Telerik.WinControls.Export
         void IPdfEditor.DrawRectangle(System.Drawing.PointF topLeft, System.Drawing.PointF bottomRight)
         {
             Rect rect =
-            new Rect(this.ConvertWinFromsPointToWpfPoint(topLeft), this.ConvertWinFromsPointToWpfPoint(bottomRight));
+            new Rect(this.ConvertWinFormsPointToWpfPoint(topLeft), this.ConvertWinFormsPointToWpfPoint(bottomRight));
 
             this.DrawRectangle(rect);
         }
@@ -107,7 +107,7 @@ namespace Telerik.WinControls.Export
         public void SetLinearGradient(int numberOfColors, System.Drawing.PointF startPoint, System.Drawing.PointF endPoint, 
            System.Drawing.Color color, System.Drawing.Color color2, System.Drawing.Color color3, System.Drawing.Color color4)
         {
-            LinearGradient newGradient = new LinearGradient(this.ConvertWinFromsPointToWpfPoint(startPoint), this.ConvertWinFromsPointToWpfPoint(endPoint));
+            LinearGradient newGradient = new LinearGradient(this.ConvertWinFormsPointToWpfPoint(startPoint), this.ConvertWinFormsPointToWpfPoint(endPoint));
             newGradient.GradientStops.Add(new GradientStop(ExportUtils.ColorToRgbColor(color), 0));
             // Two colours put stops at 0 and 1, and three colours at 0, 0.5 and 1. Any other
             // count, 1 included, falls to the four-stop branch, so color3 and color4 are always
@@ -285,7 +285,7 @@ namespace Telerik.WinControls.Export
         /// <summary>
         /// Converts Wpf point from WinForms point
         /// </summary>
-        private System.Windows.Point ConvertWinFromsPointToWpfPoint(PointF point)
+        private System.Windows.Point ConvertWinFormsPointToWpfPoint(PointF point)
         {
             // Float coordinates widen to double with no scaling, so units stay the same.
             return new System.Windows.Point(point.X, point.Y);
